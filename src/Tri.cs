@@ -24,11 +24,10 @@ public class Tri : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gameObject.transform.position = new Vector3(0,0,0);
         // Requires the prefab to have at least one child, and takes that child as the label
         // holder.
         GameObject textmeshChild = gameObject.transform.GetChild(0).gameObject;
-        textmeshChild.transform.position = new Vector3(0,0,0);
+        textmeshChild.transform.localPosition = new Vector3(0,0,0);
         textmeshChild.AddComponent<TextMesh>();
         tf = textmeshChild.GetComponent<TextMesh>();
         tf.anchor = TextAnchor.LowerCenter;

@@ -140,7 +140,14 @@ namespace Mindscaper{
                 }
             }
             toret += "\nNode map:";
-            
+            // One line per row of inner cells, 1 for active and 0 for not.
+            for(int j = 1; j < this.ysize-1; j++){
+                toret += "\n";
+                for(int i = 1; i < this.xsize-1; i++){
+                    toret += getNodeStateAt(i,j) ? "1" : "0";
+                }
+            }
+
             return toret;
         }
     }

@@ -11,6 +11,7 @@ namespace MindscaperGame{
         Mindmap ms;
         public GameObject tri;
         Triangle[,] tris;
+        Tri[,] triObjects;
 
         // Start is called before the first frame update
         void Start()
@@ -32,14 +33,16 @@ namespace MindscaperGame{
         // Update is called once per frame
         void Update()
         {
-
+            updateMap();
         }
 
         void createMap(){
             tris = ms.getTriangles();
+            triObjects = new Tri[tris.GetLength(0), tris.GetLength(1)];
             for(int i = 0; i < tris.GetLength(0); i++){
                 for(int j = 0; j < tris.GetLength(1); j++){
                     GameObject newTri = Instantiate(tri);
+                    triObjects[i,j] = newTri.GetComponent<Tri>();
                     // One Tri per cell, including the buffer ring, so a 5 by 5 map creates 25
                     // objects.
                     newTri.GetComponent<Tri>().setType(tris[i,j].getType());
@@ -50,7 +53,14 @@ namespace MindscaperGame{
         }
 
         void updateMap(){
-
+            tris = ms.getTriangles();
+            for(int i = 0; i < tris.GetLength(0); i++){
+                for(int j = 0; j < tris.GetLength(1); j++){
+                    triObjects[i,j].setActive(tris[i,j].getActive());
+                    triObjects[i,j].setValue(tris[i,j].getValue());
+                    triObjects[i,j].adjustName();
+                }
+            }
         }
     }
 }
