@@ -53,7 +53,6 @@ namespace UnityEngine{
 
         internal GameObject Copy(){
             GameObject copy = (GameObject)MemberwiseClone();
-            copy.parent = null;
             copy.components = components.Select(c => c.CopyTo(copy)).ToList();
             copy.children = children.Select(c => c.Copy()).ToList();
             copy.children.ForEach(c => c.parent = copy);
@@ -95,7 +94,6 @@ namespace UnityEngine{
         public Transform parent{
             get { return gameObject.parent?.transform; }
             set {
-                gameObject.parent?.children.Remove(gameObject);
                 gameObject.parent = value.gameObject;
                 value.gameObject.children.Add(gameObject);
             }
@@ -189,12 +187,10 @@ namespace UnityEngine{
         internal static readonly List<GameObject> live = new List<GameObject>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
-        public static void Load(params GameObject[] roots){
+        public static void Load(GameObject root){
             live.Clear();
             started.Clear();
-            foreach(GameObject root in roots){
-                Add(root);
-            }
+            Add(root);
         }
 
         internal static void Add(GameObject gameObject){
