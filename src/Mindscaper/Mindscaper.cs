@@ -71,12 +71,12 @@ namespace Mindscaper{
             int[,] nNodes;
             bool [] dNodesIn = new bool[3];
             bool [] dNodesOut = new bool[3];
-            // Shallow clone, so depute holds the same Triangle objects; neighbours already
+            // Shallow clone, so updated holds the same Triangle objects; neighbours already
             // resolved this cycle expose their new state to later cells in the same pass.
-            Triangle [,] depute = (Triangle[,])triangles.Clone();
+            Triangle [,] updated = (Triangle[,])triangles.Clone();
             for(int i = 1; i < this.xsize-1; i++){
                 for(int j = 1; j < this.ysize-1; j++){
-                    depute[i,j] = triangles[i,j];
+                    updated[i,j] = triangles[i,j];
                     nNodes = NeighborCalculator.GetNeighbors(i,j);
                     // Neighbour order here must match the node indices that runLogic and the
                     // rotation arithmetic expect.
@@ -88,11 +88,11 @@ namespace Mindscaper{
                     // Each write overwrites the previous one, so the cell ends with the state of
                     // its last output node only.
                     for(int k = 0; k < 3; k++){
-                        depute[i,j].setActive(dNodesOut[k]);
+                        updated[i,j].setActive(dNodesOut[k]);
                     }
                 }
             }
-            triangles = depute;
+            triangles = updated;
             // Counts resolve passes.
             cycles ++;
         }
