@@ -175,73 +175,73 @@ namespace Mindscaper{
         public Triangle(int type, int rotation, int xtri, int ytri, bool active){
             this.type = type;
             this.rotation = rotation;
-            inwardNodes = new bool[3];
+            inwardNodes = new bool[sides];
             this.active = active;
             this.xtri = xtri;
             this.ytri = ytri;
             switch(type){
                 //AND Gate, one direction out, two directions in
                 case 0:
-                    for(int i = 0; i < 3; i++){
+                    for(int i = 0; i < sides; i++){
                         // The test uses the rotated index, so nodes 0 and 1 are always inputs and
                         // node 2 the output whatever the rotation.
-                        if((i+rotation)%3 <= 1){
-                            inwardNodes[(i+(rotation))%3] = true;
+                        if((i+rotation)%sides <= 1){
+                            inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
-                            inwardNodes[(i+(rotation))%3] = false;
+                            inwardNodes[(i+rotation)%sides] = false;
                         }
                     }
                     break;
                 //OR Gate
                 case 1:
-                    for(int i = 0; i < 3; i++){
-                        if((i+rotation)%3 <= 1){
-                            inwardNodes[(i+(rotation))%3] = true;
+                    for(int i = 0; i < sides; i++){
+                        if((i+rotation)%sides <= 1){
+                            inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
-                            inwardNodes[(i+(rotation))%3] = false;
+                            inwardNodes[(i+rotation)%sides] = false;
                         }
                     }
                     break;
                 //XOR Gate
                 case 2:
-                    for(int i = 0; i < 3; i++){
-                        if((i+rotation)%3 <= 1){
-                            inwardNodes[(i+(rotation))%3] = true;
+                    for(int i = 0; i < sides; i++){
+                        if((i+rotation)%sides <= 1){
+                            inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
-                            inwardNodes[(i+(rotation))%3] = false;
+                            inwardNodes[(i+rotation)%sides] = false;
                         }
                     }
                     break;
                 //NOR Gate
                 case 3:
-                    for(int i = 0; i < 3; i++){
-                        if((i+rotation)%3 <= 1){
-                            inwardNodes[(i+(rotation))%3] = true;
+                    for(int i = 0; i < sides; i++){
+                        if((i+rotation)%sides <= 1){
+                            inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
-                            inwardNodes[(i+(rotation))%3] = false;
+                            inwardNodes[(i+rotation)%sides] = false;
                         }
                     }
                     break;
                 //Activator, three directions out, no directions in
                 case 4:
-                    for(int i = 0; i < 3; i++){
-                        inwardNodes[(i+rotation)%3] = false;
+                    for(int i = 0; i < sides; i++){
+                        inwardNodes[(i+rotation)%sides] = false;
                     }
                     break;
                 //Inhibitor, three directions out, no directions in
                 case 5:
-                    for(int i = 0; i < 3; i++){
-                        inwardNodes[(i+rotation)%3] = false;
+                    for(int i = 0; i < sides; i++){
+                        inwardNodes[(i+rotation)%sides] = false;
                     }
                     break;
                 //Read, no directions out, three directions in
                 case 6:
-                    for(int i = 0; i < 3; i++){
-                        inwardNodes[(i+rotation)%3] = true;
+                    for(int i = 0; i < sides; i++){
+                        inwardNodes[(i+rotation)%sides] = true;
                     }
                     break;
             }
@@ -293,7 +293,7 @@ namespace Mindscaper{
         /// The index is shifted by rotation, so with rotation 1, index 2 sets node 0.
         /// </summary>
         public void setNodeDirection(bool inward, int index){
-            inwardNodes[(index + rotation)%3] = inward;
+            inwardNodes[(index + rotation)%sides] = inward;
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace Mindscaper{
             // The loop visits each node once in rotated order, so sum counts active inward nodes,
             // from 0 to 3.
             for(int i = 0; i < inwardNodes.Length; i++){
-                if(inwardNodes[(i+rotation)%3] && nodes[(i+rotation)%3]){
+                if(inwardNodes[(i+rotation)%sides] && nodes[(i+rotation)%sides]){
                     sum ++;
                 }
             }
@@ -317,13 +317,13 @@ namespace Mindscaper{
                 //AND Gate
                 case 0:
                     for(int i = 0; i < inwardNodes.Length; i++){
-                        if(!inwardNodes[(i+rotation)%3]){
+                        if(!inwardNodes[(i+rotation)%sides]){
                             // With two inputs, sum 2 means both are on.
                             if(sum == 2){
-                                nodes[(i+rotation)%3] = true;
+                                nodes[(i+rotation)%sides] = true;
                             }
                             else{
-                                nodes[(i+rotation)%3] = false;
+                                nodes[(i+rotation)%sides] = false;
                             }
                         }
                     }
@@ -331,12 +331,12 @@ namespace Mindscaper{
                 //OR Gate
                 case 1:
                     for(int i = 0; i < inwardNodes.Length; i++){
-                        if(!inwardNodes[(i+rotation)%3]){
+                        if(!inwardNodes[(i+rotation)%sides]){
                             if(sum >= 1){
-                                nodes[(i+rotation)%3] = true;
+                                nodes[(i+rotation)%sides] = true;
                             }
                             else{
-                                nodes[(i+rotation)%3] = false;
+                                nodes[(i+rotation)%sides] = false;
                             }
                         }
                     }
@@ -344,13 +344,13 @@ namespace Mindscaper{
                 //X(one)OR Gate
                 case 2:
                     for(int i = 0; i < inwardNodes.Length; i++){
-                        if(!inwardNodes[(i+rotation)%3]){
+                        if(!inwardNodes[(i+rotation)%sides]){
                             // True only when exactly one input is on.
                             if(sum == 1){
-                                nodes[(i+rotation)%3] = true;
+                                nodes[(i+rotation)%sides] = true;
                             }
                             else{
-                                nodes[(i+rotation)%3] = false;
+                                nodes[(i+rotation)%sides] = false;
                             }
                         }
                     }
@@ -358,12 +358,12 @@ namespace Mindscaper{
                 //NOR Gate
                 case 3:
                     for(int i = 0; i < inwardNodes.Length; i++){
-                        if(!inwardNodes[(i+rotation)%3]){
+                        if(!inwardNodes[(i+rotation)%sides]){
                             if(sum == 0){
-                                nodes[(i+rotation)%3] = true;
+                                nodes[(i+rotation)%sides] = true;
                             }
                             else{
-                                nodes[(i+rotation)%3] = false;
+                                nodes[(i+rotation)%sides] = false;
                             }
                         }
                     }
@@ -371,13 +371,13 @@ namespace Mindscaper{
                 //Activator, three directions out, no directions in
                 case 4:
                     for(int i = 0; i < inwardNodes.Length; i++){
-                        nodes[(i+rotation)%3] = true;
+                        nodes[(i+rotation)%sides] = true;
                     }
                     break;
                 //Inhibitor, three directions out, no directions in
                 case 5:
                     for(int i = 0; i < inwardNodes.Length; i++){
-                        nodes[(i+rotation)%3] = false;
+                        nodes[(i+rotation)%sides] = false;
                     }
                     break;
                 //Read, no directions out, three directions in
@@ -419,7 +419,7 @@ namespace Mindscaper{
             }
             int inCount = 0;
             int outCount = 0;
-            for(int i = 0; i < 3; i++){
+            for(int i = 0; i < sides; i++){
                 if(inwardNodes[i]){
                     inCount ++;
                 }
