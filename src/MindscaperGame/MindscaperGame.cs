@@ -1,6 +1,5 @@
 using UnityEngine;
 using Mindscaper;
-using MindscaperGame;
 
 namespace MindscaperGame{
     public class MindscaperGame : MonoBehaviour
