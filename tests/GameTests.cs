@@ -28,7 +28,7 @@ public class GameTests
         Assert.Equal("On", CellAt(1, 1).GetComponent<MeshRenderer>().material.name);
         Assert.Equal("OR", Label(CellAt(1, 2)));
         Assert.Equal("XOR", Label(CellAt(2, 1)));
-        Assert.Equal("READ\nVal:2", Label(CellAt(3, 2)));
+        Assert.Equal("READ\nVal:1", Label(CellAt(3, 2)));
         Assert.Equal("Off", CellAt(3, 2).GetComponent<MeshRenderer>().material.name);
         Assert.Equal("NOR", Label(CellAt(3, 3)));
         Assert.Equal("Unknown triangle type", Label(CellAt(0, 4)));

@@ -23,9 +23,9 @@ public class MindmapTests
             Assert.Same(cell, map.getTriangleAt(2, 2));
             Assert.True(cell.checkValid());
         }
-        // With rotation 1, index 2 turns node 0 outward: only node 1 is left as an input.
+        // Rotation 1 makes nodes 1 and 2 inputs; index 1 turns node 2 outward, leaving node 1.
         Triangle and = new Triangle(0, 1, 2, 2, false);
-        and.setNodeDirection(false, 2);
+        and.setNodeDirection(false, 1);
         Assert.Equal(new[]{false, true, false}, and.runLogic(new[]{true, true, false}));
     }
 
@@ -37,17 +37,16 @@ public class MindmapTests
     }
 
     [Fact]
-    public void ResolveSeesCellsResolvedEarlierInThePass()
+    public void ResolveReadsStatesFromBeforeThePassAndTakesTheRotatedOutput()
     {
-        Mindmap map = new Mindmap(5, 5, true, false);
-        map.setTriangleAt(new Triangle(1, 0, 1, 1, false));
-        map.setTriangleAt(new Triangle(0, 0, 2, 1, false));
-        map.setTriangleAt(new Triangle(4, 0, 3, 1, false));
+        Mindmap map = new Mindmap(5, 5, false, false);
+        map.setTriangleAt(new Triangle(4, 0, 1, 1, false));
+        // Rotation 2: the OR's inputs are node 0 (the activator) and node 2 (cell 2,2), its output node 1.
+        map.setTriangleAt(new Triangle(1, 2, 2, 1, false));
         map.resolveTriangles();
-        // The AND sees the OR's new state but the activator's old one.
+        // The OR, scanned after the activator, still sees its old state.
         Assert.True(map.getNodeStateAt(1, 1));
         Assert.False(map.getNodeStateAt(2, 1));
-        Assert.True(map.getNodeStateAt(3, 1));
         map.resolveTriangles();
         Assert.True(map.getNodeStateAt(2, 1));
         Assert.Equal(2, map.getCycles());
@@ -58,14 +57,14 @@ public class MindmapTests
     [InlineData(1, false, true, true, true)]
     [InlineData(2, false, true, true, false)]
     [InlineData(3, true, false, false, false)]
-    public void GateOutputsOnNodeTwo(int type, bool none, bool first, bool second, bool both)
+    public void GateWithRotationOneOutputsOnNodeZero(int type, bool none, bool first, bool second, bool both)
     {
         Triangle gate = new Triangle(type, 1, 1, 1, false);
         bool[] expected = {none, first, second, both};
         bool[][] inputs = {new[]{false, false}, new[]{true, false}, new[]{false, true}, new[]{true, true}};
         for(int k = 0; k < 4; k++){
-            bool[] nodes = {inputs[k][0], inputs[k][1], !expected[k]};
-            Assert.Equal(new[]{inputs[k][0], inputs[k][1], expected[k]}, gate.runLogic(nodes));
+            bool[] nodes = {!expected[k], inputs[k][0], inputs[k][1]};
+            Assert.Equal(new[]{expected[k], inputs[k][0], inputs[k][1]}, gate.runLogic(nodes));
         }
     }
 

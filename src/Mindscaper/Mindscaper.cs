@@ -71,9 +71,15 @@ namespace Mindscaper{
             int[,] nNodes;
             bool [] dNodesIn = new bool[3];
             bool [] dNodesOut = new bool[3];
-            // Shallow clone, so updated holds the same Triangle objects; neighbours already
-            // resolved this cycle expose their new state to later cells in the same pass.
+            // Shallow clone, so updated holds the same Triangle objects; neighbours are read from
+            // states, as they were before this pass, whatever the scan order.
             Triangle [,] updated = (Triangle[,])triangles.Clone();
+            bool [,] states = new bool[this.xsize,this.ysize];
+            for(int i = 0; i < this.xsize; i++){
+                for(int j = 0; j < this.ysize; j++){
+                    states[i,j] = triangles[i,j].getActive();
+                }
+            }
             for(int i = 1; i < this.xsize-1; i++){
                 for(int j = 1; j < this.ysize-1; j++){
                     updated[i,j] = triangles[i,j];
@@ -81,14 +87,14 @@ namespace Mindscaper{
                     // Neighbour order here must match the node indices that runLogic and the
                     // rotation arithmetic expect.
                     for(int k = 0; k < 3; k++){
-                        dNodesIn[k] = triangles[nNodes[k,0], nNodes[k,1]].getActive();
+                        dNodesIn[k] = states[nNodes[k,0], nNodes[k,1]];
                     }
                     //Update triangle state based on processed logic and input
                     dNodesOut = triangles[i,j].runLogic(dNodesIn);
                     // Each write overwrites the previous one, so the cell ends with the state of
                     // its last output node only.
                     for(int k = 0; k < 3; k++){
-                        updated[i,j].setActive(dNodesOut[k]);
+                        updated[i,j].setActive(dNodesOut[(k+updated[i,j].getRotation())%3]);
                     }
                 }
             }
@@ -183,9 +189,9 @@ namespace Mindscaper{
                 //AND Gate, one direction out, two directions in
                 case 0:
                     for(int i = 0; i < sides; i++){
-                        // The test uses the rotated index, so nodes 0 and 1 are always inputs and
-                        // node 2 the output whatever the rotation.
-                        if((i+rotation)%sides <= 1){
+                        // Nodes 0 and 1 counted from the rotation are inputs and node 2 the output, so
+                        // rotation 1 makes nodes 1 and 2 inputs and node 0 the output.
+                        if(i <= 1){
                             inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
@@ -196,7 +202,7 @@ namespace Mindscaper{
                 //OR Gate
                 case 1:
                     for(int i = 0; i < sides; i++){
-                        if((i+rotation)%sides <= 1){
+                        if(i <= 1){
                             inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
@@ -207,7 +213,7 @@ namespace Mindscaper{
                 //XOR Gate
                 case 2:
                     for(int i = 0; i < sides; i++){
-                        if((i+rotation)%sides <= 1){
+                        if(i <= 1){
                             inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
@@ -218,7 +224,7 @@ namespace Mindscaper{
                 //NOR Gate
                 case 3:
                     for(int i = 0; i < sides; i++){
-                        if((i+rotation)%sides <= 1){
+                        if(i <= 1){
                             inwardNodes[(i+rotation)%sides] = true;
                         }
                         else{
@@ -254,6 +260,10 @@ namespace Mindscaper{
 
         public int getType(){
             return type;
+        }
+
+        public int getRotation(){
+            return rotation;
         }
 
         public int getX(){
